@@ -7,9 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The game keeps static state: one test at a time
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
+// One class: xunit runs its tests one at a time, as the game's static state needs
 public class GameTests
 {
 	readonly StringWriter output = new();
@@ -175,6 +173,8 @@ public class GameTests
 		Assert.Equal("Level: 2", Text("Level"));
 		Assert.Equal("Walls: 0/10", Text("Walls"));
 		Assert.Equal(1, Count("sound: Level Complete Sound"));
+		Engine.Run(1);
+		Near(Vector3.one, One("Level Complete").transform.localScale);
 		// Only an exact match levels up
 		GameManager.wallsPerLevel = 2;
 		GameManager.wallsCompletedThisLevel = 3;
