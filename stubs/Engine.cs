@@ -454,15 +454,8 @@ public class Renderer : Component
 // The speaker: a line naming its object
 public class AudioSource : Behaviour
 {
-	public bool isPlaying;
-
 	public override bool enabled { set => Debug.Log($"sound: {name} {((base.enabled = value) ? "on" : "off")}"); }
-
-	public void Play()
-	{
-		isPlaying = true;
-		Debug.Log("sound: " + name);
-	}
+	public void Play() => Debug.Log("sound: " + name);
 }
 
 public static class Input
