@@ -31,7 +31,7 @@ public class SidePieceSpawner : MonoBehaviour
 
         // Translates the object down by 10
         float lowerBy = -10f;
-        sPiece.Translate(sPiece.up * lowerBy);
+        sPiece.Translate(Vector3.up * lowerBy);
 
     }
 

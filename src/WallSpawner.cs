@@ -24,6 +24,7 @@ public class WallSpawner : MonoBehaviour
         SpawnStartWalls();
 
         StartCoroutine(SpawnWall());
+        StartCoroutine(spawnSidePiece());
 	}
 
     // Spawns the initial walls at the initial spawn positions
@@ -32,7 +33,6 @@ public class WallSpawner : MonoBehaviour
         for (int i = 0; i < initialSpawns.Length; i++)
         {
             SpawnRandomWall(initialSpawns[i].position);
-            StartCoroutine(spawnSidePiece());
         }
     }
 
@@ -54,7 +54,7 @@ public class WallSpawner : MonoBehaviour
         while (true) {
             yield return new WaitForSeconds(.1f);
             int pos = (int)transform.position.z % 50;
-            if (pos <= 2) {
+            if (pos <= 2 && enabled) {
                 SpawnRandomWall(transform.position + (transform.forward * 100));
                 yield return new WaitForSeconds(1);
             }

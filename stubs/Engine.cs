@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not its code): objects, messages, the frame loop, math, plain physics, sound lines.
+// Stand-in for the Unity engine (not its code): objects, frames, math, physics, sound.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the engine's player (not its code): loads scene 0 or the one named, runs frames, takes typed commands.
+// Stand-in for the engine's player (not its code): runs scene 0 or the one named on typed commands.
 using System;
 using System.Globalization;
 using UnityEngine;

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// One class: xunit runs its tests one at a time, as the game's static state needs
+// One class, so its tests run one at a time: the game's state is static
 public class GameTests
 {
 	readonly StringWriter output = new();
@@ -26,6 +26,7 @@ public class GameTests
 	static GameObject One(string name) => Engine.Find(name).Single();
 	static string Text(string name) => One(name).GetComponent<Text>().text;
 	static Transform Player => One("Player").transform;
+	static GameObject[] SidePieces => GameObject.FindGameObjectsWithTag("Side Piece");
 	static Wall[] Walls => UnityEngine.Object.FindObjectsOfType<Wall>();
 	static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"{actual}");
 
@@ -60,7 +61,7 @@ public class GameTests
 		Engine.Click("Hard");
 		Assert.Equal(10, GameManager.difficultyModifier);
 		Assert.Equal("Hard", Text("Difficulty"));
-		foreach (var (modifier, name) in new[] { (4, "Easy"), (5, "Medium"), (9, "Medium"), (10, "Hard") }) {
+		foreach (var (modifier, name) in new[] { (4, "Easy"), (5, "Medium"), (9, "Medium") }) {
 			GameManager.difficultyModifier = modifier;
 			Assert.Equal(name, GameManager.difficultyName);
 		}
@@ -144,9 +145,11 @@ public class GameTests
 		Engine.Run(6);
 		Assert.Equal(150, One("Road").transform.position.z);
 		Assert.Contains(Walls, w => w.transform.position.z > 150 && w.transform.eulerAngles.z % 90 == 0);
-		var pieces = GameObject.FindGameObjectsWithTag("Side Piece").Select(p => p.transform.position.z);
+		var pieces = SidePieces.Select(p => p.transform.position.z);
 		Assert.Contains(pieces, z => z > 150);
 		Assert.DoesNotContain(pieces, z => z < Player.position.z - 17);
+		// Lowered along their own up
+		Assert.All(SidePieces, p => Assert.Equal(0, (p.transform.position + p.transform.up * 10).x, 3));
 	}
 
 	[Fact]
@@ -215,6 +218,10 @@ public class GameTests
 		Assert.Single(Walls);
 		Engine.Run(0.4f);
 		Assert.Empty(Engine.Find("Game Over"));
+		int pieces = SidePieces.Length;
+		Engine.Run(3.6f);
+		Assert.Equal(pieces + 1, SidePieces.Length); // one a second
+		Assert.Equal(2, Walls.Length);
 	}
 
 	[Fact]
