@@ -24,7 +24,7 @@ public class SidePieceSpawner : MonoBehaviour
 
     // Spawns sidepieces using offset from a position
     public void SpawnSidePieces(Vector3 pos) {
-        Transform sPiece = (Transform)Instantiate(prefabs[Random.Range(0, prefabs.Length)]); // Spawns a random prefab from array
+        Transform sPiece = Instantiate(prefabs[Random.Range(0, prefabs.Length)]); // Spawns a random prefab from array
 
         sPiece.position = pos;
         sPiece.Rotate(Vector3.forward, Random.Range(0, 360)); 
