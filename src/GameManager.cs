@@ -92,7 +92,7 @@ public class GameManager : MonoBehaviour
 		score = 0;
 		// NewGame listeners run before the menu hides and the countdown starts.
 		instance.NewGame.Invoke ();
-		hud.HidGameOverMenu ();
+		hud.HideGameOverMenu ();
 		hud.DoCountDown ( () =>
 		{ player.SetState ( true, true ); } );
 	}

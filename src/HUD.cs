@@ -101,7 +101,7 @@ public class HUD : MonoBehaviour
 		Go.addTween ( new GoTween ( gameOver.transform, 1f, config ) );
 	}
 
-	public void HidGameOverMenu ()
+	public void HideGameOverMenu ()
 	{
 		// Deactivated only after the slide-up completes, so it stays visible while leaving.
 		var config = new GoTweenConfig ()
