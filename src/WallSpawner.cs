@@ -53,7 +53,7 @@ public class WallSpawner : MonoBehaviour
 	{
         while (true) {
             yield return new WaitForSeconds(.1f);
-            int pos = (int)transform.position.z % 50;
+            int pos = (int)(transform.position.z % wallSpace);
             if (pos <= 2 && enabled) {
                 SpawnRandomWall(transform.position + (transform.forward * 100));
                 yield return new WaitForSeconds(1);
