@@ -37,8 +37,7 @@ public class PlayerCollision : MonoBehaviour {
 		// The debris is removed after 5s.
 		Destroy ( exploder.gameObject, 5f );
 
-		Rigidbody[] rbs = exploder.GetComponentsInChildren<Rigidbody> ();
-		foreach ( Rigidbody rb in rbs ) {
+		foreach ( Rigidbody rb in exploder.GetComponentsInChildren<Rigidbody> () ) {
 			// An upward modifier of 3 lifts the pieces as if the blast came from below.
 			rb.AddExplosionForce ( power, explosionPos, radius, 3.0f );
 		}

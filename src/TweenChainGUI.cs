@@ -22,8 +22,7 @@ public class TweenChainGUI : BaseDemoGUI
 		foreach( var cube in cubes )
 		{
 			// Each cube gets its own tween, but all of them share one config.
-			var t = new GoTween( cube, 0.5f, config );
-			chain.append( t );
+			chain.append( new GoTween( cube, 0.5f, config ) );
 		}
 
         _tween = chain;

@@ -23,12 +23,10 @@ public class TweenFlowGUI : BaseDemoGUI
 		var offset = 0.0f;
 		foreach( var cube in cubes )
 		{
-			var t1 = new GoTween( cube, 0.5f, config );
-			flow.insert( offset, t1 );
+			flow.insert( offset, new GoTween( cube, 0.5f, config ) );
 			offset++;
 
-			var t2 = new GoTween( cube, 0.5f, config );
-			flow.insert( offset, t2 );
+			flow.insert( offset, new GoTween( cube, 0.5f, config ) );
 			offset += 0.25f;
 		}
 

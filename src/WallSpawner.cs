@@ -63,8 +63,7 @@ public class WallSpawner : MonoBehaviour
 
     // Chooses a random prefab and spawns it at a certain position
     void SpawnRandomWall(Vector3 position) {
-        int i = Random.Range(0, wallPrefabs.Length);
-        Transform wall = Instantiate(wallPrefabs[i]);
+        Transform wall = Instantiate(wallPrefabs[Random.Range(0, wallPrefabs.Length)]);
         wall.rotation = Quaternion.Euler(0, wall.GetComponent<Wall>().defaultYRotation, Random.Range(0, 4) * 90);
         wall.position = position;
     }
